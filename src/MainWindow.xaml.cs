@@ -12,7 +12,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Xml;
 using System.ComponentModel;
-using Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System.Windows.Media.Imaging;
 using System.Security.Principal;
 using System.Text;
@@ -83,6 +83,8 @@ namespace YoutubeProject {
             InitializeComponent();
             //Find the TaskbarIcon for closing it later
             tb = (TaskbarIcon)this.FindResource("MyNotifyIcon");
+            // A resource never joins the visual tree, so the icon is put in the tray here.
+            tb.ForceCreate(false);
             //Start downloads list
             this.listViewDownloads.ItemsSource = items;
             // Directory of the executable with a trailing separator; UpdateApp.exe must sit next

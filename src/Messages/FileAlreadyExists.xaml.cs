@@ -6,7 +6,6 @@ namespace YoutubeProject.Messages {
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
     using System.Windows.Media.Imaging;
-    using YoutubeProject.Classes;
     using System.ComponentModel;
     using System.Xml;
     using System.Text;

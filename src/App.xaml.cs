@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace YoutubeProject
+{
+    public partial class App : Application
+    {
+    }
+}

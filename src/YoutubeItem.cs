@@ -16,7 +16,6 @@ namespace YoutubeProject
         public YoutubeItem(string name, string downloadUrl, string progress, MyWebClient client, string basicURL, string extension)
         {
             Name = name;
-            DownloadUrl = downloadUrl;
             _progress = progress;
             Client = client;
             BasicURL = basicURL;
@@ -24,7 +23,6 @@ namespace YoutubeProject
         }
 
         public string Name { get; private set; }
-        public string DownloadUrl { get; private set; }
         public MyWebClient Client { get; private set; }
         public string BasicURL { get; private set; }
         public string Extension { get; private set; }

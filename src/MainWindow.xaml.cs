@@ -193,13 +193,14 @@ namespace YoutubeProject {
 
                 //handle the ChangeChain Clipboard - basically when others register and we need to adjust appropriately.
                 case WM_CHANGECBCHAIN:
-                    //re-register the 'next' handle since it changed.
-                    this.viewerHandle = lParam;
-                    
-                    //call the viewer if needed to pass up the call.
-                    if (this.viewerHandle != IntPtr.Zero){
-                        // The next viewer taken from lParam receives the same message so the rest
-                        // of the chain is updated too.
+                    //re-register the 'next' handle only when the window leaving (wParam) is our next one.
+                    if (wParam == this.viewerHandle) {
+                        this.viewerHandle = lParam;
+                    }
+                    //otherwise call the viewer if needed to pass up the call.
+                    else if (this.viewerHandle != IntPtr.Zero){
+                        // The next viewer receives the same message so the rest of the chain is
+                        // updated too.
                         SendMessage(this.viewerHandle, msg, wParam, lParam);
                     }
                     break;
@@ -374,7 +375,7 @@ namespace YoutubeProject {
                     IEnumerable<VideoInfo> downloadUrls = DownloadUrlResolver.GetDownloadUrls(url);
                     // Picks the MP4 with the highest resolution. First throws when the video has
                     // no MP4 stream; the exception ends DoWork and goes to RunWorkerCompleted,
-                    // which only closes the splash, so nothing is added.
+                    // which closes the splash and shows the error, so nothing is added.
                     VideoInfo video = downloadUrls.Where(info => info.VideoType == VideoType.Mp4)
                         .OrderByDescending(info => info.Resolution).First();
                     
@@ -401,17 +402,18 @@ namespace YoutubeProject {
                             // basicURL, the same key used for duplicates.
                             client.DownloadFileCompleted += (object s1, AsyncCompletedEventArgs e) => {
                                 YoutubeItem youtubeRemovingItem = items.First<YoutubeItem>(info => info.BasicURL == ((YoutubeProject.youtube.MyWebClient)s1).basicURL);
-                                if (e.Cancelled) {
-                                    // A cancelled download leaves a partial file, which is
-                                    // deleted; its path is built the same way as the target passed
-                                    // to DownloadFileAsync.
+                                if (e.Cancelled || e.Error != null) {
+                                    // A cancelled or failed download leaves a partial file, which
+                                    // is deleted; its path is built the same way as the target
+                                    // passed to DownloadFileAsync.
                                     File.Delete(this.saveTo + youtubeRemovingItem.Name + youtubeRemovingItem.Extension);
+                                    if (!e.Cancelled) MessageBox.Show(e.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
                                 else {
                                     PopUpWindowNotification popup = new PopUpWindowNotification(video.Title, this.saveTo);
                                     this.tb.ShowCustomBalloon(popup, System.Windows.Controls.Primitives.PopupAnimation.Slide, 10000);
                                 }
-                                // Removal happens on both success and cancel; the how-to text
+                                // Removal happens on success, failure and cancel; the how-to text
                                 // returns once the list is empty.
                                 items.Remove(youtubeRemovingItem);
                                 if (items.Count <= 0) { this.textBlockHowTo.Visibility = System.Windows.Visibility.Visible; }
@@ -448,6 +450,7 @@ namespace YoutubeProject {
                     this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
                         delegate() {
                             Splasher.CloseSplash();
+                            if (o.Error != null) MessageBox.Show(o.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                         }));
                 };
                 bw.RunWorkerAsync();
@@ -535,15 +538,16 @@ namespace YoutubeProject {
                 doc.Load(xmlFileName+"lang\\"+language+".xml");
             }
             catch (Exception) {
-                // Second attempt reads the file as ISO-8859-1 text; if this fails too, doc stays
-                // empty.
+                // Second attempt reads the file as ISO-8859-1 text; if this fails too, the error
+                // is shown and the labels keep their text.
                 try {
                     Encoding to = Encoding.GetEncoding("iso-8859-1");
-                    StreamReader sr = new StreamReader(this.regTools.GetMyAppData() + "lang/" + language + ".xml", to);
-                    string contents = sr.ReadToEnd();
-                    doc.LoadXml(contents);
-                }catch (Exception)
-                {}
+                    using (StreamReader sr = new StreamReader(this.regTools.GetMyAppData() + "lang/" + language + ".xml", to)) {
+                        string contents = sr.ReadToEnd();
+                        doc.LoadXml(contents);
+                    }
+                }catch (Exception ex)
+                { MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error); return; }
                
                
             }
@@ -653,7 +657,7 @@ namespace YoutubeProject {
             }
             catch (Exception) {
                 String site = "http://www.vendor.example/youtube";
-                Process.Start(new ProcessStartInfo("iexplorer", site));
+                Process.Start(new ProcessStartInfo("iexplore", site));
             }
         }
 
@@ -663,7 +667,7 @@ namespace YoutubeProject {
             }
             catch (Exception) {
                 String site = "https://www.vendor.example/googleplus";
-                Process.Start(new ProcessStartInfo("iexplorer", site));
+                Process.Start(new ProcessStartInfo("iexplore", site));
             }
         }
 
@@ -673,7 +677,7 @@ namespace YoutubeProject {
             }
             catch (Exception) {
                 String site = "https://www.vendor.example/twitter";
-                Process.Start(new ProcessStartInfo("iexplorer", site));
+                Process.Start(new ProcessStartInfo("iexplore", site));
             }
         }
 
@@ -683,7 +687,7 @@ namespace YoutubeProject {
             }
             catch (Exception) {
                 String site = "http://www.vendor.example/facebook";
-                Process.Start(new ProcessStartInfo("iexplorer", site));
+                Process.Start(new ProcessStartInfo("iexplore", site));
             }
         }
 

@@ -40,7 +40,7 @@ namespace YoutubeProject
                 Process.Start("http://www.vendor.example/buy");
             }
             catch (Exception) {
-                Process.Start(new ProcessStartInfo("iexplorer", "http://www.vendor.example/buy"));
+                Process.Start(new ProcessStartInfo("iexplore", "http://www.vendor.example/buy"));
             }
         }
     }

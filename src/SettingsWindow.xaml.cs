@@ -140,17 +140,22 @@ namespace YoutubeProject
             {
 
                 // If the file cannot be loaded as declared, it is re-read as ISO-8859-1 text and
-                // parsed from that string.
+                // parsed from that string; if that fails too, the error is shown and the labels
+                // keep their text.
                 try
                 {
                     System.Text.Encoding iso = System.Text.Encoding.GetEncoding("iso-8859-1");
                     string path = regTools.GetMyAppData() + "lang/" + language + ".xml";
-                    StreamReader reader = new StreamReader(path, iso);
-                    string contentIso = reader.ReadToEnd();
-                    doc.LoadXml(contentIso);
+                    using (StreamReader reader = new StreamReader(path, iso))
+                    {
+                        string contentIso = reader.ReadToEnd();
+                        doc.LoadXml(contentIso);
+                    }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
                 }
             }
 

@@ -106,19 +106,23 @@ namespace YoutubeProject.Messages {
             {
 
                 // Second attempt: read the raw text as ISO-8859-1 and parse it. If this also
-                // fails, doc stays empty.
+                // fails, the error is shown and the labels keep their XAML text.
                 try
                 {
                     Encoding encode = Encoding.GetEncoding("iso-8859-1");
 
-                    StreamReader loadXml = new StreamReader(regTools.GetMyAppData() + @"lang/" + folder + ".xml", encode);
-                    String xmlData = loadXml.ReadToEnd();
+                    using (StreamReader loadXml = new StreamReader(regTools.GetMyAppData() + @"lang/" + folder + ".xml", encode))
+                    {
+                        String xmlData = loadXml.ReadToEnd();
 
-                    doc.LoadXml(xmlData);
+                        doc.LoadXml(xmlData);
+                    }
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
                 }
 
 

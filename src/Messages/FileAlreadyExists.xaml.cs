@@ -17,43 +17,14 @@ namespace YoutubeProject.Messages {
         /// window any other way.
         /// </summary>
         public bool doModification;
-        private System.ComponentModel.PropertyChangedEventHandler h;
+        public event PropertyChangedEventHandler PropertyChanged;
         private string _name;
-
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            add
-            {
-                PropertyChangedEventHandler propertyChangedEventHandler = this.h;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
-                do
-                {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    // Lock-free add: if another thread replaced h between the read and the
-                    // exchange, CompareExchange returns the newer list and the loop retries on it.
-                    propertyChangedEventHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.h, (PropertyChangedEventHandler)System.Delegate.Combine(propertyChangedEventHandler2, value), propertyChangedEventHandler);
-                }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
-            }
-            remove
-            {
-                PropertyChangedEventHandler propertyChangedEventHandler = this.h;
-                PropertyChangedEventHandler propertyChangedEventHandler2;
-                do
-                {
-                    propertyChangedEventHandler2 = propertyChangedEventHandler;
-                    // Same retry loop as add, removing the handler from the latest list.
-                    propertyChangedEventHandler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.h, (PropertyChangedEventHandler)System.Delegate.Remove(propertyChangedEventHandler2, value), propertyChangedEventHandler);
-                }
-                while (propertyChangedEventHandler != propertyChangedEventHandler2);
-            }
-        }
 
         public void OnPropertyChanged(PropertyChangedEventArgs e)
         {
-            if (this.h != null)
+            if (this.PropertyChanged != null)
             {
-                this.h(this, e);
+                this.PropertyChanged(this, e);
             }
         }
 
@@ -93,7 +64,7 @@ namespace YoutubeProject.Messages {
                 folder = regTools.Read("Language").ToString();
 
             }
-            catch { };
+            catch { }
             XmlDocument doc = new XmlDocument();
             // No external DTDs or entities are fetched while parsing.
             doc.XmlResolver = null;

@@ -134,7 +134,7 @@ namespace YoutubeProject {
             this.runAtStartUp = regTools.RunAtStartUpStatus();
             // The menu item is found by its header text, so the XAML header and this string must
             // stay identical.
-            foreach (MenuItem item in ((FrameworkElement)this.tb).ContextMenu.Items) {
+            foreach (MenuItem item in this.tb.ContextMenu.Items) {
                 if (item.Header.ToString() == "Run at StartUp")
                 {
                     item.IsChecked = this.runAtStartUp;
@@ -181,8 +181,7 @@ namespace YoutubeProject {
             switch (msg) {
                 //Handle Draw Clipboard
                 case WM_DRAWCLIPBOARD:
-                    EventArgs clipChange = new EventArgs();
-                    OnClipboardChanged(clipChange);
+                    OnClipboardChanged(new EventArgs());
 
                     // viewerHandle is zero when this window was the first viewer; there is then no
                     // one to forward to.
@@ -622,7 +621,7 @@ namespace YoutubeProject {
             try
             {
                 // The help file is per language, e.g. help_english.chm in the app data folder.
-                String helpPath = this.regTools.GetMyAppData() + "" + "help_" + language + ".chm";
+                String helpPath = this.regTools.GetMyAppData() + "help_" + language + ".chm";
                     Process.Start(helpPath);
             }
             catch (Exception) {

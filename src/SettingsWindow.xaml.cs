@@ -92,7 +92,7 @@ namespace YoutubeProject
             
             try
             {
-                checkBoxAutoUpdate.IsChecked = System.Convert.ToBoolean(regTools.Read("AutoUpdate").ToString()); ;
+                checkBoxAutoUpdate.IsChecked = System.Convert.ToBoolean(regTools.Read("AutoUpdate").ToString());
             }
             catch (Exception)
             {

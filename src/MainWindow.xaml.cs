@@ -838,7 +838,7 @@ namespace YoutubeProject {
                 BitmapCacheOption.Default).Frames[0];
         }
 
-        private void imgReg_MouseEnter_1(object sender, MouseEventArgs e)
+        private void imgReg_MouseEnter(object sender, MouseEventArgs e)
         {
             this.imgReg.Source = new PngBitmapDecoder(
                 new Uri(@"pack://application:,,,/" + Assembly.GetExecutingAssembly().GetName().Name
@@ -847,7 +847,7 @@ namespace YoutubeProject {
                 BitmapCacheOption.Default).Frames[0];
         }
 
-        private void imgReg_MouseLeave_1(object sender, MouseEventArgs e)
+        private void imgReg_MouseLeave(object sender, MouseEventArgs e)
         {
             this.imgReg.Source = new PngBitmapDecoder(
                 new Uri(@"pack://application:,,,/" + Assembly.GetExecutingAssembly().GetName().Name
@@ -856,7 +856,7 @@ namespace YoutubeProject {
                 BitmapCacheOption.Default).Frames[0];
         }
 
-        private void imgReg_MouseLeftButtonUp_1(object sender, MouseButtonEventArgs e)
+        private void imgReg_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             Registration registration = new Registration();
             registration.ShowDialog();
